@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Security;
 using Microsoft.Win32;
+using RenvaZa;
 using VelmeLio.Entities;
 using VelmeLio.Utils;
 

@@ -9,6 +9,13 @@ namespace VelmeLio
 {
 	public partial class StartWindow : Window
 	{
+		public enum Result
+		{
+			OK,
+			Error,
+			Cancel
+		}
+
 		public event EventHandler Refresh;
 		
 		public StartWindow()

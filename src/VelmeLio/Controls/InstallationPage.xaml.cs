@@ -37,6 +37,7 @@ namespace VelmeLio.Controls
             Next = next;
             CloseEvent = Events.CloseInstall;
             InitializeComponent();
+            installButton.Visibility = hideInstallButton ? Visibility.Collapsed : Visibility.Visible;
             Header = new InstallationHeader();
             InstallFooter = Footer as InstallationFooter;
         }

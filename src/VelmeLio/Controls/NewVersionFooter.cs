@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace VelmeLio.Controls
+{
+    public class NewVersionFooter : UserControl
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace VelmeLio.Converters
+{
+    public interface IGroupName
+    {
+        string GetGroupName(bool isSelect);
+    }
+}
