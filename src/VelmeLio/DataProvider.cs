@@ -68,10 +68,15 @@ namespace VelmeLio
 
 		public Task<Offers> GetOffers() => Get<Offers>(Api.Offers);
 
-		public static async Task Download(string url, string path)
+		/// <summary>
+		/// Downloads the file into the download folder under the address's file name.
+		/// </summary>
+		public static async Task<string> Download(string url)
 		{
+			var path = Path.Combine(AppPaths.DownloadDir, Path.GetFileName(new Uri(url).LocalPath));
 			using var client = new WebClient();
 			await client.DownloadFileTaskAsync(url, path);
+			return path;
 		}
 
 		private static async Task<T> Get<T>(string url) where T : class

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -103,8 +102,7 @@ namespace VelmeLio
 			try
 			{
 				row.State = InstallState.Downloading;
-				var path = Path.Combine(AppPaths.DownloadDir, Path.GetFileName(new Uri(item.Url).LocalPath));
-				DataProvider.Download(item.Url, path).Wait();
+				var path = DataProvider.Download(item.Url).Result;
 				row.State = InstallState.Installing;
 				using var process = Process.Start(path, silent ? item.SilentArgs : item.Args);
 				process.WaitForExit();

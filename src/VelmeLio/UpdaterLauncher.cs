@@ -37,9 +37,7 @@ namespace VelmeLio
 			var url = Provider.Config.Update.Url;
 			try
 			{
-				var path = Path.Combine(AppPaths.DownloadDir, Path.GetFileName(new Uri(url).LocalPath));
-				DataProvider.Download(url, path).Wait();
-				Process.Start(path, Args);
+				Process.Start(DataProvider.Download(url).Result, Args);
 			}
 			catch (AggregateException ex)
 			{
