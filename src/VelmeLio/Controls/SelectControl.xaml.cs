@@ -360,6 +360,7 @@ namespace VelmeLio.Controls
 
         private void GASearchTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
+            GAReport.SearchSend.Send(SearchString);
         }
 
         private void searchTexBox_KeyDown(object sender, KeyEventArgs e)
@@ -484,6 +485,7 @@ namespace VelmeLio.Controls
 
         private void searchTexBox_GotFocus(object sender, RoutedEventArgs e)
         {
+            GAReport.SearchFocus.Send();
         }
 
         private void searchTexBox_PreviewMouseDown(object sender, MouseButtonEventArgs e)
