@@ -108,12 +108,12 @@ namespace RenvaZa
             string[] pairs = paramsString.Split(new char[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var pair in pairs)
             {
-                var parts = pair.Split(new char[] { '=' });
+                var parts = pair.Split(new char[] { '=' }, 2);
                 if (parts.Length == 2 && !String.IsNullOrWhiteSpace(parts[0]))
                 {
                     string key = Uri.UnescapeDataString(parts[0]);
                     string val = Uri.UnescapeDataString(parts[1]);
-                    dict.Add(key, val);
+                    dict[key] = val;
                 }
             }
 
@@ -145,7 +145,7 @@ namespace RenvaZa
             {
                 if (isFirst)
                     s.Append('&');
-                s.Append(key);
+                s.Append(Uri.EscapeDataString(key));
                 s.Append('=');
                 s.Append(Uri.EscapeDataString(Params[key]));
                 isFirst = true;

@@ -112,12 +112,12 @@ namespace VelmeLio
 			{
 				try
 				{
-					var index = observe.Select((value, i) => new { Value = value, Index = i}).FirstOrDefault(items => items.Value.StartsWith($"{item.Content.ID}"))?.Index ?? -1;
+					var index = observe.Select((value, i) => new { Value = value, Index = i}).FirstOrDefault(items => items.Value.StartsWith($"{item.Content.ID} "))?.Index ?? -1;
 
 					if (index >= 0)
 					{
 						item.Select(index);
-						var savedVersion = observe[index].Substring(6);
+						var savedVersion = observe[index].Substring($"{item.Content.ID} ".Length);
 						if (savedVersion == "?")
 						{
 							observe[index] = $"{item.Content.ID} {item.Content.Version}";
@@ -245,7 +245,7 @@ namespace VelmeLio
 					{
 						for (var i = 0; i < VersionsList.Count; ++i)
 						{
-							if (VersionsList[i].StartsWith(item.Content.ID.ToString ()))
+							if (VersionsList[i].StartsWith(item.Content.ID.ToString () + " "))
 							{
 								VersionsList[i] = $"{item.Content.ID} {item.Content.Version}";
 							}	

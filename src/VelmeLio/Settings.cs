@@ -103,7 +103,7 @@ namespace VelmeLio
 		{
 			foreach (var arg in args.Where(a => a.StartsWith("/")))
 			{
-				var pair = arg.Split(new[] {'='}, StringSplitOptions.RemoveEmptyEntries);
+				var pair = arg.Split(new[] {'='}, 2, StringSplitOptions.RemoveEmptyEntries);
 				
 				if (pair.Length == 0) continue;
 
@@ -120,7 +120,7 @@ namespace VelmeLio
 		{
 			try
 			{
-				var systemKey = OpenRegKey(false);
+				using var systemKey = OpenRegKey(false);
 
 				if (systemKey != null)
 				{
@@ -144,7 +144,7 @@ namespace VelmeLio
 		{
 			try
 			{
-				var systemKey = OpenRegKey(true);
+				using var systemKey = OpenRegKey(true);
 
 				if (systemKey != null)
 				{				
@@ -162,7 +162,7 @@ namespace VelmeLio
 		
 		private RegistryKey OpenRegKey(bool writable)
 		{
-			var system = Registry.CurrentUser.OpenSubKey("Software", writable);
+			using var system = Registry.CurrentUser.OpenSubKey("Software", writable);
 			if (!writable)
 			{
 				return system.OpenSubKey(AppName);

@@ -183,12 +183,13 @@ namespace VelmeLio
             RegistryKey app = soft.OpenSubKey(DataProvider.AppName, writeable);
             if (app == null)
             {
-                // CreateSubKey's result is replaced by a fresh open so the caller gets the access
-                // it asked for.
-                app = soft.CreateSubKey(DataProvider.AppName);
+                // CreateSubKey's result is closed and the key opened afresh so the caller gets the
+                // access it asked for.
+                soft.CreateSubKey(DataProvider.AppName).Close();
                 app = soft.OpenSubKey(DataProvider.AppName, writeable);
             }
 
+            soft.Close();
             return app;
         }
         #endregion private methods

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using RenvaZa;
@@ -23,6 +24,7 @@ namespace VelmeLio.Tests
 		{
 			GAnalytics.Happened(Events.SilentModeOn);
 			GAnalytics.Happened(Events.SoftAdded("Opera & Co = браузер"));
+			new GAEvent("Search", "Send", customValues: new Dictionary<string, string> { { "ea", "Send" } }).Send();
 			GAReport.AppClose.Send();
 			GAManager.Close();
 
@@ -47,6 +49,7 @@ namespace VelmeLio.Tests
 			Assert.Equal("On", silent["ea"]);
 			Assert.False(silent.ContainsKey("el"));
 			Assert.Equal("Opera & Co = браузер", added["el"]);
+			Assert.Equal("Send", hits.Single(h => h["ec"] == "Search")["ea"]);
 			Assert.Equal("App", end["ec"]);
 			Assert.Equal("Close", end["ea"]);
 		}
@@ -64,6 +67,7 @@ namespace VelmeLio.Tests
 			Assert.Equal("a b", back["ec"]);
 			Assert.Equal(query.ParamsString, UrlQuery.FromString(query.ParamsString).ParamsString);
 			Assert.Empty(UrlQuery.FromUrl("http://host/collect").ParamsString);
+			Assert.Equal("2", UrlQuery.FromString("ec=1&ec=2")["ec"]);
 		}
 	}
 }

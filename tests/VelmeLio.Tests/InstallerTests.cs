@@ -131,5 +131,33 @@ namespace VelmeLio.Tests
 			Assert.True(read.MySoftItems[office.ID].HasUpdate);
 			Assert.False(read.MySoftItems[24187].IsSelect);
 		}
+
+		[Fact]
+		public void SavedVersionsAreMatchedByTheWholeIdOfAnyLength()
+		{
+			if (Directory.Exists(AppPaths.AppData))
+			{
+				Directory.Delete(AppPaths.AppData, true);
+			}
+			var all = new[] { new ContentItem { ID = 12, Version = "1.1" }, new ContentItem { ID = 123, Version = "2.0" } };
+			var saved = new MySoftManager();
+			saved.Init();
+			saved.Add(123, "123 2.0");
+			saved.Add(12, "12 1.0");
+			saved.Save();
+
+			var updated = new MySoftManager();
+			updated.Init();
+			updated.CreateList(all);
+			Assert.True(updated.MySoftItems[12].HasUpdate);
+			Assert.False(updated.MySoftItems[123].HasUpdate);
+			updated.ProgramBeenUpdate(updated.MySoftItems[12]);
+			updated.Save();
+
+			var read = new MySoftManager();
+			read.Init();
+			read.CreateList(all);
+			Assert.All(read.MySoftItems.Values, i => Assert.True(i.IsSelect && !i.HasUpdate));
+		}
 	}
 }

@@ -96,7 +96,10 @@ namespace RenvaZa.GAnalitics
 
         public void Send(uint value)
         {
-            Reporter.SendEvent(Category, Action, Label, value);
+            if (CustomValues == null)
+                Reporter.SendEvent(Category, Action, Label, value);
+            else
+                Reporter.SendEvent(Category, Action, Label, value, CustomValues);
         }
 
         public void Send(uint value, IDictionary<string, string> customValues)

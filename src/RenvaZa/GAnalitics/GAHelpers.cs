@@ -9,7 +9,7 @@ namespace RenvaZa.GAnalitics
             if (src != null)
             {
                 foreach (var key in src.Keys)
-                    dest.Add(key, src[key]);
+                    dest[key] = src[key];
             }
         }
     }

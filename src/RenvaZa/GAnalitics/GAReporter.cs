@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -31,7 +32,7 @@ namespace RenvaZa.GAnalitics
 
 
         System.Timers.Timer WaitTimer;
-        Queue<QueryBuffer> MessageQueue;
+        ConcurrentQueue<QueryBuffer> MessageQueue;
         bool isSending = false;
 
         string AppName;
@@ -79,7 +80,7 @@ namespace RenvaZa.GAnalitics
             SendAppName = false;
             SendAppVersion = false;
 
-            MessageQueue = new Queue<QueryBuffer>();
+            MessageQueue = new ConcurrentQueue<QueryBuffer>();
             WaitTimer = new System.Timers.Timer();
             WaitTimer.Elapsed += OnElapsedTime;
             SendInterval = CDefaultInterval;
@@ -300,9 +301,8 @@ namespace RenvaZa.GAnalitics
 
         public void PostMessage()
         {
-            if (MessageQueue.Count > 0)
+            if (MessageQueue.TryDequeue(out QueryBuffer buffer))
             {
-                QueryBuffer buffer = MessageQueue.Dequeue();
                 IsSending = true;
 
                 Console.WriteLine(buffer.Query.ParamsString);
@@ -314,6 +314,7 @@ namespace RenvaZa.GAnalitics
                     bool result = SendMessage(buffer.Query);
                     if (!result)
                     {
+                        MessageQueue.Enqueue(buffer);
                         IsSending = false;
                         return;
                     }
@@ -363,9 +364,8 @@ namespace RenvaZa.GAnalitics
 
                 var stream = request.GetRequestStream();
 
-                var writer = new System.IO.StreamWriter(stream);
-                writer.Write(q.ParamsString);
-                writer.Close();
+                using (var writer = new System.IO.StreamWriter(stream))
+                    writer.Write(q.ParamsString);
 
                 stream.Close();
 
@@ -378,6 +378,7 @@ namespace RenvaZa.GAnalitics
                     return status;
                 }
             }
+            catch (System.Net.WebException ex) { ex.Response?.Close(); }
             catch (Exception) { }
 
             return false;

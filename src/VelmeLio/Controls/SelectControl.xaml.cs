@@ -137,7 +137,7 @@ namespace VelmeLio.Controls
             SilentMode = Init.SilentMode;
             // Copy of the preselected list, later used once to report offers as accepted or
             // declined.
-            AdditionalSoft = Init.InstallList?.ToList();
+            AdditionalSoft = Init.InstallList?.ToList() ?? new List<ContentItem>();
             var collections = await Manager.GetCollections();
             if (collections?.Count > 0)
             {
@@ -147,13 +147,13 @@ namespace VelmeLio.Controls
                 if (Init.InstallList?.Count() > 0)
                 {
                     collectionList.SelectedIndex = Manager.AllCollectionIndex;
-                    // Checking categoryBtn runs categoryBtn_Checked, which animates the panel
-                    // width to 0.
+                    // Unchecking categoryBtn runs categoryBtn_Unchecked, which animates the panel
+                    // back to its full width.
                     if ((Init.Flags & CategoriesExpandedFlag) == CategoriesExpandedFlag)
                     {
                         try
                         {
-                            categoryBtn.IsChecked = true;
+                            categoryBtn.IsChecked = false;
                         }
                         catch (InvalidOperationException) { /* suppress */ }
                     }
@@ -167,8 +167,11 @@ namespace VelmeLio.Controls
 
         private async void SetCollectionItems(ContentCollection col)
         {
+            var clearCount = ListClearCount;
             var items = await Manager.GetCollectionItems(col);
-            if (items != null)
+            // Items are dropped when the list was cleared for another collection or a search
+            // while they loaded.
+            if (items != null && clearCount == ListClearCount)
             {
                 foreach (var i in items)
                 {
@@ -195,6 +198,8 @@ namespace VelmeLio.Controls
         }
 
         private bool IsFirstSetCollectionItems = true;
+
+        private int ListClearCount;
 
         private void SetSearchItems(ContentCollection col)
         {
@@ -266,6 +271,7 @@ namespace VelmeLio.Controls
             if (CurrentCollection != null)
             {
                 CurrentList.Clear();
+                ListClearCount++;
                 SetCollectionItems(CurrentCollection);
             }
         }
@@ -284,10 +290,14 @@ namespace VelmeLio.Controls
         private async void SearchContent(string query)
         {
             // The text may have dropped below two characters after the timer started; a search is
-            // then skipped.
+            // then skipped, and a result for text that has changed meanwhile is dropped.
             if (HasSearchItems)
             {
-                SetSearchCollection(await Manager.SearchContent(query));
+                var collection = await Manager.SearchContent(query);
+                if (query == SearchString)
+                {
+                    SetSearchCollection(collection);
+                }
             }
         }
 
@@ -297,6 +307,7 @@ namespace VelmeLio.Controls
             if (CurrentCollection != null)
             {
                 CurrentList.Clear();
+                ListClearCount++;
                 SetSearchItems(CurrentCollection);
             }
         }
@@ -442,7 +453,7 @@ namespace VelmeLio.Controls
 
         private void SelectInitSoft()
         {
-            foreach (var i in Init.InstallList)
+            foreach (var i in Init.InstallList ?? Enumerable.Empty<ContentItem>())
             {
                 ItemSelectionChange(i);
                 if (i.Source == ContentItem.SourceType.Additional)
