@@ -29,11 +29,11 @@ namespace VelmeLio
 		{
 			get
 			{
-				return (PageUserControl)base.GetValue(MainWindow.CurrentControlProperty);
+				return (PageUserControl)this.GetValue(MainWindow.CurrentControlProperty);
 			}
 			set
 			{
-				base.SetValue(MainWindow.CurrentControlProperty, value);
+				this.SetValue(MainWindow.CurrentControlProperty, value);
 			}
 		}
 
@@ -41,15 +41,15 @@ namespace VelmeLio
 		{
 			get
 			{
-				return (int)base.GetValue(MainWindow.CurrentIndexProperty);
+				return (int)this.GetValue(MainWindow.CurrentIndexProperty);
 			}
 			set
 			{
-				base.SetValue(MainWindow.CurrentIndexProperty, value);
+				this.SetValue(MainWindow.CurrentIndexProperty, value);
 			}
 		}
 
-		public bool buttonFlag { get; set; }
+		public bool CloseConfirmed { get; set; }
 
 		public string LisenceUrl
 		{
@@ -65,28 +65,28 @@ namespace VelmeLio
 			this.SoftManager.Init();
 			this.AboutPage = new AboutControl(this.Settings.Config);
 			this.InitializeComponent();
-			object obj;
+			object data;
 			if (manager.InitData.DefineSoft != null)
 			{
 				this.ControlChain.Add(new SoftPage(delegate
 				{
-					this.SwitchPage(ReasonHide.Cancel, new MainWindow.ToNext(this.Forward));
+					this.SwitchPage(ReasonHide.Cancel, this.Forward);
 				}));
-				obj = manager.InitData;
+				data = manager.InitData;
 				this.chainSoft.Text = string.Format("Установка {0}", manager.InitData.DefineSoft.Name);
 				this.NameProgram = manager.InitData.DefineSoft.Name;
 			}
 			else
 			{
-				obj = this.MakeInstallData(manager.InitData);
+				data = this.MakeInstallData(manager.InitData);
 				this.WindowState = WindowState.Maximized;
 				this.installChain.Visibility = Visibility.Collapsed;
 			}
 			this.Updater = new UpdaterLauncher(manager.Provider, null);
-			this.InstallPage = new InstallationPage(this.SoftManager, new InstallationPage.ShowMessageFunc(this.ShowMessageBox), this.Updater.IsInstalled, new Action(this.NextPage));
+			this.InstallPage = new InstallationPage(this.SoftManager, this.ShowMessageBox, this.Updater.IsInstalled, this.NextPage);
 			this.ControlChain.Add(new SelectControl(manager));
 			this.ControlChain.Add(this.InstallPage);
-			this.ActiveControl.Showing(obj);
+			this.ActiveControl.Showing(data);
 			this.ShowControlChain();
 			this.PreviousState = this.WindowState;
 		}
@@ -113,28 +113,24 @@ namespace VelmeLio
 
 		private bool Forward()
 		{
-			int num = this.CurrentControlIndex + 1;
-			this.CurrentControlIndex = num;
-			return num < this.ControlChain.Count;
+			return ++this.CurrentControlIndex < this.ControlChain.Count;
 		}
 
 		private bool Backward()
 		{
-			int num = this.CurrentControlIndex - 1;
-			this.CurrentControlIndex = num;
-			return num >= 0;
+			return --this.CurrentControlIndex >= 0;
 		}
 
 		private void SwitchPage(ReasonHide reason, MainWindow.ToNext toNext)
 		{
-			object obj;
-			if (!this.CurrentControl.Hiding(reason, out obj))
+			object data;
+			if (!this.CurrentControl.Hiding(reason, out data))
 			{
 				return;
 			}
 			while (toNext())
 			{
-				if (this.ActiveControl.Showing(obj))
+				if (this.ActiveControl.Showing(data))
 				{
 					this.CurrentControl = this.ActiveControl;
 					this.CurrentIndex = this.CurrentControlIndex;
@@ -145,13 +141,13 @@ namespace VelmeLio
 
 		public void NextPage()
 		{
-			this.SwitchPage(ReasonHide.Finish, new MainWindow.ToNext(this.Forward));
+			this.SwitchPage(ReasonHide.Finish, this.Forward);
 			if (this.CurrentControlIndex >= this.ControlChain.Count)
 			{
-				if (!this.buttonFlag)
+				if (!this.CloseConfirmed)
 				{
-					this.buttonFlag = true;
-					base.Close();
+					this.CloseConfirmed = true;
+					this.Close();
 					return;
 				}
 				this.ScheduleMainFormClose();
@@ -170,7 +166,7 @@ namespace VelmeLio
 
 		private void CancelButton_Click(object sender, RoutedEventArgs e)
 		{
-			this.SwitchPage(ReasonHide.Cancel, new MainWindow.ToNext(this.Backward));
+			this.SwitchPage(ReasonHide.Cancel, this.Backward);
 		}
 
 		private void AboutButton_Click(object sender, RoutedEventArgs e)
@@ -190,15 +186,15 @@ namespace VelmeLio
 			return MessageBox.Show(this, text, caption, button);
 		}
 
-		public void Checklocation(Window endClosing)
+		public void Checklocation(Window dialog)
 		{
-			if (base.WindowState == WindowState.Maximized)
+			if (this.WindowState == WindowState.Maximized)
 			{
-				endClosing.WindowStartupLocation = WindowStartupLocation.CenterScreen;
+				dialog.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 				return;
 			}
-			endClosing.Left = base.Left + (double)this.Width / 2.0 - endClosing.Width / 2.0;
-			endClosing.Top = base.Top + (double)this.Height / 2.0 - endClosing.Height / 2.0;
+			dialog.Left = this.Left + this.Width / 2.0 - dialog.Width / 2.0;
+			dialog.Top = this.Top + this.Height / 2.0 - dialog.Height / 2.0;
 		}
 
 		private async void Window_Closing(object sender, CancelEventArgs e)
@@ -206,43 +202,43 @@ namespace VelmeLio
 			string name = this.CurrentControl.Name;
 			if (name != null)
 			{
-				if (!(name == "pageControl"))
+				if (name != "pageControl")
 				{
 					if (name == "selectControl")
 					{
 						e.Cancel = true;
-						installselectClosing releasess = new installselectClosing(this);
-						this.Checklocation(releasess);
+						installselectClosing closingWindow = new installselectClosing(this);
+						this.Checklocation(closingWindow);
 						GAnalytics.Happened(Events.ScreenAreYouShure("Shown", "Soft_screen"));
-						releasess.txtDescription.Text = "Если закрыть VelmeLio сейчас, выбранные программы не будут установлены.";
-						releasess.speak = "Soft";
-						releasess.ShowDialog();
+						closingWindow.txtDescription.Text = "Если закрыть VelmeLio сейчас, выбранные программы не будут установлены.";
+						closingWindow.screen = "Soft";
+						closingWindow.ShowDialog();
 					}
 					else if (name == "page")
 					{
 						e.Cancel = true;
-						installselectClosing releases = new installselectClosing(this);
-						this.Checklocation(releases);
+						installselectClosing closingWindow = new installselectClosing(this);
+						this.Checklocation(closingWindow);
 						GAnalytics.Happened(Events.ScreenAreYouShure("Shown", "Offer_screen"));
-						releases.speak = "Offer";
-						releases.txtDescription.Text = "Если закрыть VelmeLio сейчас, программа " + this.NameProgram + " не будет установлена";
-						releases.ShowDialog();
+						closingWindow.screen = "Offer";
+						closingWindow.txtDescription.Text = "Если закрыть VelmeLio сейчас, программа " + this.NameProgram + " не будет установлена";
+						closingWindow.ShowDialog();
 					}
 				}
 				else
 				{
-					object obj;
-					if (!this.CurrentControl.Hiding(ReasonHide.Cancel, out obj))
+					object data;
+					if (!this.CurrentControl.Hiding(ReasonHide.Cancel, out data))
 					{
 						e.Cancel = true;
-						installselectClosing release = new installselectClosing(this);
-						this.Checklocation(release);
+						installselectClosing closingWindow = new installselectClosing(this);
+						this.Checklocation(closingWindow);
 						GAnalytics.Happened(Events.ScreenAreYouShure("Shown", "Soft_screen"));
-						release.txtDescription.Text = "Если закрыть VelmeLio сейчас, процесс установки будет прекращен.";
-						release.speak = "Soft";
-						release.ShowDialog();
+						closingWindow.txtDescription.Text = "Если закрыть VelmeLio сейчас, процесс установки будет прекращен.";
+						closingWindow.screen = "Soft";
+						closingWindow.ShowDialog();
 					}
-					else if (!this.shouldCloseMainForm && !this.buttonFlag)
+					else if (!this.shouldCloseMainForm && !this.CloseConfirmed)
 					{
 						e.Cancel = true;
 						endClosing closingWindow = new endClosing(this);
@@ -250,14 +246,14 @@ namespace VelmeLio
 						GAnalytics.Happened(Events.ScreenAreYouShure("Shown", "Installing_screen"));
 						closingWindow.ShowDialog();
 					}
-					else if (!this.shouldCloseMainForm && this.buttonFlag)
+					else if (!this.shouldCloseMainForm && this.CloseConfirmed)
 					{
-						e.Cancel = !this.CurrentControl.Hiding(ReasonHide.AppClosing, out obj);
+						e.Cancel = !this.CurrentControl.Hiding(ReasonHide.AppClosing, out data);
 					}
 					if (this.shouldCloseMainForm)
 					{
 						await Task.Delay(30);
-						base.Close();
+						this.Close();
 					}
 				}
 			}
@@ -281,7 +277,7 @@ namespace VelmeLio
 
 		private void Window_StateChanged(object sender, EventArgs e)
 		{
-			this.PreviousState = base.WindowState;
+			this.PreviousState = this.WindowState;
 		}
 
 		private void EulaLink_Click(object sender, RoutedEventArgs e)
@@ -300,9 +296,9 @@ namespace VelmeLio
 		{
 			if (this.shadow.Visibility == Visibility.Visible)
 			{
-				endClosing endClosing = Application.Current.Windows.OfType<endClosing>().FirstOrDefault<endClosing>();
-				installselectClosing installselectClosing = Application.Current.Windows.OfType<installselectClosing>().FirstOrDefault<installselectClosing>();
-				WarningDelProgram warningDelProgram = Application.Current.Windows.OfType<WarningDelProgram>().FirstOrDefault<WarningDelProgram>();
+				endClosing endClosing = Application.Current.Windows.OfType<endClosing>().FirstOrDefault();
+				installselectClosing installselectClosing = Application.Current.Windows.OfType<installselectClosing>().FirstOrDefault();
+				WarningDelProgram warningDelProgram = Application.Current.Windows.OfType<WarningDelProgram>().FirstOrDefault();
 				if (endClosing != null)
 				{
 					endClosing.Activate();

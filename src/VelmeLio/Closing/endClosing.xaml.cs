@@ -47,7 +47,7 @@ namespace VelmeLio.Closing
         {
             GAnalytics.Happened(Events.GetUpdaterClosingWindow);
             // The flag is set before NextPage so it is already in place when that call runs.
-            mainWindow.buttonFlag = true;
+            mainWindow.CloseConfirmed = true;
             mainWindow.NextPage();
             Close();
         }

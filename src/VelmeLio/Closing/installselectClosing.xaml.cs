@@ -12,7 +12,7 @@ namespace VelmeLio.Closing
         /// Set by the caller before the dialog is used. Only "Soft" and "Offer" record analytics;
         /// any other value, null included, records nothing.
         /// </summary>
-        public string speak;
+        public string screen;
         private MainWindow mainWindow;
         public installselectClosing(MainWindow main)
         {
@@ -56,7 +56,7 @@ namespace VelmeLio.Closing
 
         private void MainInstallButton_Click(object sender, RoutedEventArgs e)
         {         
-            switch (speak) 
+            switch (screen) 
             {
                 case "Soft":
                     GAnalytics.Happened(Events.ScreenAreYouShure("Accepted", "Soft_screen"));
@@ -75,7 +75,7 @@ namespace VelmeLio.Closing
 
         private void mainExitButton_Click(object sender, RoutedEventArgs e)
         {
-            switch (speak)
+            switch (screen)
             {
                 case "Soft":
                     GAnalytics.Happened(Events.ScreenAreYouShure("Declined", "Soft_screen"));
