@@ -18,17 +18,17 @@ namespace VelmeLio
 		
 		private readonly List<uint> GraySoft = new();
 		
-		private bool HasUpgrade;
+		private bool HasChanges;
 		
 		private readonly List<string> VersionsList = new();
 		
-		private const string kTimeKey = "upgradeTime";
+		private const string UpgradeTimeKey = "upgradeTime";
 		
-		private const string kFileName = "favorites";
+		private const string FavoritesFileName = "favorites";
 
-		private const string gFileName = "gray";
+		private const string GrayFileName = "gray";
 		
-		private const string vFileName = "version";
+		private const string VersionsFileName = "version";
 		
 		private List<MySoftItem> SoftItemUpdate = new();
 		
@@ -38,7 +38,7 @@ namespace VelmeLio
 			{
 				Soft.Add(id);
 				VersionsList.Add(version);
-				HasUpgrade = true;
+				HasChanges = true;
 			}
 		}
 		
@@ -47,7 +47,7 @@ namespace VelmeLio
 			if (GraySoft.IndexOf(id) < 0)
 			{
 				GraySoft.Add(id);
-				HasUpgrade = true;
+				HasChanges = true;
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace VelmeLio
 		{
 			if (GraySoft.Remove(id))
 			{
-				HasUpgrade = true;
+				HasChanges = true;
 			}
 		}
 
@@ -74,7 +74,7 @@ namespace VelmeLio
 					}
 				}
 
-				HasUpgrade = true;
+				HasChanges = true;
 			}
 		}
 		
@@ -83,7 +83,7 @@ namespace VelmeLio
 			SoftItemUpdate.Add(item);
 		}
 
-		public void ProgramBeenUpdateСlear()
+		public void ProgramBeenUpdateClear()
 		{
 			SoftItemUpdate.Clear ();
 		}
@@ -106,21 +106,21 @@ namespace VelmeLio
 			}
 		}
 
-		private MySoftItem MarkUpdate(MySoftItem item, List<string> observe)
+		private MySoftItem MarkUpdate(MySoftItem item, List<string> versions)
 		{
-			if (observe.Count > 0)
+			if (versions.Count > 0)
 			{
 				try
 				{
-					var index = observe.Select((value, i) => new { Value = value, Index = i}).FirstOrDefault(items => items.Value.StartsWith($"{item.Content.ID} "))?.Index ?? -1;
+					var index = versions.Select((value, i) => new { Value = value, Index = i}).FirstOrDefault(entry => entry.Value.StartsWith($"{item.Content.ID} "))?.Index ?? -1;
 
 					if (index >= 0)
 					{
 						item.Select(index);
-						var savedVersion = observe[index].Substring($"{item.Content.ID} ".Length);
+						var savedVersion = versions[index].Substring($"{item.Content.ID} ".Length);
 						if (savedVersion == "?")
 						{
-							observe[index] = $"{item.Content.ID} {item.Content.Version}";
+							versions[index] = $"{item.Content.ID} {item.Content.Version}";
 						}
 						else if (!string.Equals(savedVersion, item.Content.Version, StringComparison.OrdinalIgnoreCase))
 						{
@@ -140,7 +140,7 @@ namespace VelmeLio
 		{
 			try
 			{
-				var path = Path.Combine(AppPaths.AppData, kFileName);
+				var path = Path.Combine(AppPaths.AppData, FavoritesFileName);
 				using (var reader = new StreamReader(path))
 				{
 					while (!reader.EndOfStream)
@@ -162,7 +162,7 @@ namespace VelmeLio
 					}
 				}
 
-				path = Path.Combine(AppPaths.AppData, gFileName);
+				path = Path.Combine(AppPaths.AppData, GrayFileName);
 				using (var reader = new StreamReader(path))
 				{
 					while (!reader.EndOfStream)
@@ -184,7 +184,7 @@ namespace VelmeLio
 					}
 				}
 
-				path = Path.Combine(AppPaths.AppData, vFileName);
+				path = Path.Combine(AppPaths.AppData, VersionsFileName);
 				if (!File.Exists(path))
 				{
 					foreach (var id in Soft)
@@ -194,7 +194,7 @@ namespace VelmeLio
 
 					if (VersionsList.Count > 0)
 					{
-						HasUpgrade = true;
+						HasChanges = true;
 					}
 				}
 				else
@@ -239,7 +239,7 @@ namespace VelmeLio
 			{
 				if (SoftItemUpdate.Count > 0)
 				{
-					HasUpgrade = true;
+					HasChanges = true;
 
 					foreach (var item in SoftItemUpdate)
 					{
@@ -254,31 +254,31 @@ namespace VelmeLio
 				}
 
 
-				if (HasUpgrade)
+				if (HasChanges)
 				{
 					var dir = AppPaths.AppData;
 
 					if (Helpers.CreateDirectory(dir))
 					{
-						using (var writer = new StreamWriter(Path.Combine(dir, kFileName)))
+						using (var writer = new StreamWriter(Path.Combine(dir, FavoritesFileName)))
 						{
 							foreach (var id in Soft)
 							{
 								writer.WriteLine(id.ToString());
 							}
 						}
-						using (var writer = new StreamWriter(Path.Combine(dir, gFileName)))
+						using (var writer = new StreamWriter(Path.Combine(dir, GrayFileName)))
 						{
 							foreach (var id in GraySoft)
 							{
 								writer.WriteLine(id.ToString());
 							}
 						}
-						using (var writer = new StreamWriter(Path.Combine(dir, vFileName)))
+						using (var writer = new StreamWriter(Path.Combine(dir, VersionsFileName)))
 						{
 							foreach (var version in VersionsList)
 							{
-								writer.WriteLine(version.ToString());
+								writer.WriteLine(version);
 							}
 						}
 					}
