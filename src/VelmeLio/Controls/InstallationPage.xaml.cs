@@ -48,7 +48,7 @@ namespace VelmeLio.Controls
             // the page visible.
             if (data is InstallData d)
             {
-                Analytics.GAnalytics.Happened(Analytics.Events.InstallScreenShown);
+                GAnalytics.Happened(Events.InstallScreenShown);
                 IsInstalling = true;
                 ShowButtons = false;
                 InstallFooter?.ShowInstall();
@@ -61,9 +61,8 @@ namespace VelmeLio.Controls
         public override bool Hiding(ReasonHide reason, out object data)
         {
             data = null;
-            // The zero ReasonHide value counts as a request to launch the main program once
-            // installation completes.
-            if (reason == default(ReasonHide))
+            // Finish counts as a request to launch the main program once installation completes.
+            if (reason == ReasonHide.Finish)
             {
                 NeedLaunchMain = true;
                 GAnalytics.Happened(Events.GetUpdaterPressLower);
