@@ -135,20 +135,20 @@ namespace RenvaZa
 
         string BuildQueryString(bool addStartSymbol = true)
         {
-            System.Text.StringBuilder s = new System.Text.StringBuilder();
-            bool isFirst = false;
+            StringBuilder s = new StringBuilder();
+            bool needSeparator = false;
 
             if (addStartSymbol)
                 s.Append('?');
 
             foreach (var key in Params.Keys)
             {
-                if (isFirst)
+                if (needSeparator)
                     s.Append('&');
                 s.Append(Uri.EscapeDataString(key));
                 s.Append('=');
                 s.Append(Uri.EscapeDataString(Params[key]));
-                isFirst = true;
+                needSeparator = true;
             }
 
             return s.ToString();

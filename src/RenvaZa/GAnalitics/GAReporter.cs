@@ -73,7 +73,7 @@ namespace RenvaZa.GAnalitics
             AppName = assemblyName.Name;
             AppVersion = assemblyName.Version.ToString(3);
 
-            string OSName = RenvaZa.SystemInfo.OSName() + " " + RenvaZa.SystemInfo.OSVersionName() + (Environment.Is64BitOperatingSystem ? "; x64" : "");
+            string OSName = SystemInfo.OSName() + " " + SystemInfo.OSVersionName() + (Environment.Is64BitOperatingSystem ? "; x64" : "");
             this.UserAgent = string.Format("{0}/{1} ({2}; {3})",
                 AppName, AppVersion, OSName, Language);
 
@@ -87,7 +87,7 @@ namespace RenvaZa.GAnalitics
 
             isSending = false;
             IsActive = false;
-            this.PostMessageAction = new Action(this.PostMessage);
+            this.PostMessageAction = this.PostMessage;
             Start();
         }
 
@@ -384,7 +384,7 @@ namespace RenvaZa.GAnalitics
             return false;
         }
 
-        private void OnElapsedTime(System.Object source, System.Timers.ElapsedEventArgs e)
+        private void OnElapsedTime(object source, System.Timers.ElapsedEventArgs e)
         {
             this.PostQueueAsync();
         }
