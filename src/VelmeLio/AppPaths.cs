@@ -17,7 +17,7 @@ namespace VelmeLio
 
 		private static string CheckerPath;
 
-		private static string Download;
+		private static string DownloadPath;
 
 		private static string AppDataPath;
 
@@ -61,12 +61,12 @@ namespace VelmeLio
 		{
 			get
 			{
-				if (string.IsNullOrEmpty(Download))
+				if (string.IsNullOrEmpty(DownloadPath))
 				{
-					Download = Path.GetTempPath() + Settings.AppName;
-					Helpers.CreateDirectory(Download);
+					DownloadPath = Path.GetTempPath() + Settings.AppName;
+					Helpers.CreateDirectory(DownloadPath);
 				}
-				return Download;
+				return DownloadPath;
 			}
 		}
 

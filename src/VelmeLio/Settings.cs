@@ -120,13 +120,13 @@ namespace VelmeLio
 		{
 			try
 			{
-				using var systemKey = OpenRegKey(false);
+				using var appKey = OpenRegKey(false);
 
-				if (systemKey != null)
+				if (appKey != null)
 				{
 					foreach (var key in keys)
 					{
-						var val = systemKey.GetValue(key, string.Empty).ToString();
+						var val = appKey.GetValue(key, string.Empty).ToString();
 						if (!string.IsNullOrEmpty(val))
 						{
 							Params[key] = val;
@@ -144,13 +144,13 @@ namespace VelmeLio
 		{
 			try
 			{
-				using var systemKey = OpenRegKey(true);
+				using var appKey = OpenRegKey(true);
 
-				if (systemKey != null)
+				if (appKey != null)
 				{				
 					foreach (var key in keys)
 					{
-						systemKey.SetValue(key, this[key]);
+						appKey.SetValue(key, this[key]);
 					}
 				}			
 			}
@@ -162,12 +162,12 @@ namespace VelmeLio
 		
 		private RegistryKey OpenRegKey(bool writable)
 		{
-			using var system = Registry.CurrentUser.OpenSubKey("Software", writable);
+			using var software = Registry.CurrentUser.OpenSubKey("Software", writable);
 			if (!writable)
 			{
-				return system.OpenSubKey(AppName);
+				return software.OpenSubKey(AppName);
 			}
-			return system.CreateSubKey(AppName);
+			return software.CreateSubKey(AppName);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 
 namespace VelmeLio.Entities
@@ -25,10 +26,10 @@ namespace VelmeLio.Entities
 	public class Offers
 	{
 		[DataMember(Name = "selected")]
-		public System.Collections.Generic.IEnumerable<OfferSoftware> Selected { get; set; }
+		public IEnumerable<OfferSoftware> Selected { get; set; }
 		
 		[DataMember(Name = "offer")]
-		public System.Collections.Generic.IEnumerable<OfferSoftware> Offer { get; set; }
+		public IEnumerable<OfferSoftware> Offer { get; set; }
 	}
 
 	[DataContract]	
@@ -48,9 +49,9 @@ namespace VelmeLio.Entities
 	public class Countries
 	{
 		[DataMember(Name = "allowed")]
-		public System.Collections.Generic.IEnumerable<string> Allowed { get; set; }
+		public IEnumerable<string> Allowed { get; set; }
 
 		[DataMember(Name = "forbidden")]
-		public System.Collections.Generic.IEnumerable<string> Forbidden { get; set; }
+		public IEnumerable<string> Forbidden { get; set; }
 	}
 }
