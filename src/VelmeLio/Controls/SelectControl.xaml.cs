@@ -228,10 +228,10 @@ namespace VelmeLio.Controls
                 // a modal warning.
                 if (AdvancedParameter.Instance.ID==item.ID)
                 {
-                    var mw = App.Current.Windows.OfType<MainWindow>().FirstOrDefault();
-                    WarningDelProgram info = new WarningDelProgram(mw, item.Name);
-                    mw.Checklocation(info);
-                    info.ShowDialog();                    
+                    var mainWindow = App.Current.Windows.OfType<MainWindow>().FirstOrDefault();
+                    WarningDelProgram warning = new WarningDelProgram(mainWindow, item.Name);
+                    mainWindow.Checklocation(warning);
+                    warning.ShowDialog();                    
                 }
                 // When AdvancedParameter.Instance.Close is set, the program stays picked and the
                 // flag is reset, so the next unpick goes through.
